@@ -1,0 +1,5 @@
+[System.Serializable]
+public enum MotionType {
+	WalkCycle,
+	Grounded
+}
