@@ -45,6 +45,6 @@ public class GlobalCameraMovement : MonoBehaviour {
 		if (transform.position.x > bounds.width && (int)dx > 0) dx = 0;
 		if (transform.position.z > bounds.height && (int)dz > 0) dz = 0;
 		
-		transform.Translate(MoveSpeed * (int)dx * Time.deltaTime, 0, MoveSpeed * (int)dz * Time.deltaTime);
+		transform.Translate(MoveSpeed * (int)dx * Time.deltaTime, 0, MoveSpeed * (int)dz * Time.deltaTime, Space.World);
 	}
 }

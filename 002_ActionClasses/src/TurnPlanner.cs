@@ -213,11 +213,11 @@ public class TurnPlanner : MonoBehaviour {
 	/// </summary>
 	IEnumerator WaitForAnimation(){
 		yield return 0;
-		CreateHeroDoll();
+		if(TurnNum==0) CreateHeroDoll();
 		NoMouseInput=false;
 		isPlanning = true;
 		// Starts the first turn; TurnNum is 0 until then and Update ignores clicks.
-		NewTurn();
+		if(TurnNum==0) NewTurn();
 		canSearchAgain = true;
 		PathChanged = true;
 	}
@@ -259,8 +259,8 @@ public class TurnPlanner : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// TurnNum is raised before WaitForAnimation runs, and that coroutine calls NewTurn again. The
-	/// budget is reset to 100 walking and 20 attack AP.
+	/// TurnNum is raised before WaitForAnimation runs, and that coroutine only re-enables input and
+	/// planning. The budget is reset to 100 walking and 20 attack AP.
 	/// </summary>
 	void NewTurn(){
 		TurnNum++;
