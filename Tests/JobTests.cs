@@ -171,18 +171,18 @@ public class JobTests
 	public void TurnPlay_HeroWalksThenAttacksThenTheNextTurnOpens()
 	{
 		BattleCameras();
-		Do("send LocalMapPicker PickMap 0", "wait 0.1", "click 332 0 287", "click 340 4.8 336", "press Go!");
+		Do("send LocalMapPicker PickMap 0", "wait 0.1", "click 332 0 287", "click 340 4.8 336", "click 340 4.8 336", "press Go!");
 		Near(new Vector3(302, 0.2f, 287), At("Human"), 0.01f);
 		Do("wait 0.02");
 		Assert.Null(Budget);
 		Assert.True(Until(() => Find("HitInfo") != null, 10));
 		Near(new Vector3(332, 0.2f, 287), At("Human"), 3);
 		Assert.Equal("-20", Find("HitInfo").GetComponent<GUIText>().text);
-		Assert.Equal(0.8f, HP("Sentry(Clone)"), 3);
 		Assert.True(Until(() => Budget != null, 20));
+		Assert.Equal(0.6f, HP("Sentry(Clone)"), 3);
 		Assert.Equal("Move: 100 Attack: 20", Budget);
 		Assert.Single(GameObject.FindGameObjectsWithTag("Character"));
-		Assert.NotNull(Find("HeroCopy"));
+		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(Transform)), t => t.name == "HeroCopy");
 	}
 
 	[Fact]

@@ -145,16 +145,17 @@ namespace UnityEngine
 	/// <summary>A state is made on its first use by name.</summary>
 	public class Animation : Behaviour, IEnumerable
 	{
-		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		Dictionary<string, AnimationState> states;
 		public AnimationState this[string name]
 		{
 			get
 			{
+				if (states == null) states = new Dictionary<string, AnimationState>();
 				if (!states.ContainsKey(name)) states[name] = new AnimationState { name = name };
 				return states[name];
 			}
 		}
-		public IEnumerator GetEnumerator() { return states.Values.ToList().GetEnumerator(); }
+		public IEnumerator GetEnumerator() { return (states ?? new Dictionary<string, AnimationState>()).Values.ToList().GetEnumerator(); }
 	}
 
 	/// <summary>A perspective camera with a vertical field of view, over the whole screen.</summary>

@@ -15,8 +15,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
-		public Type m_Type0;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public Type requiredType;
+		public RequireComponent(Type requiredComponent) { requiredType = requiredComponent; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -41,7 +41,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return ReferenceEquals(this, o); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		/// <summary>Takes effect at the end of the frame; a GameObject goes with its children.</summary>
 		public static void Destroy(Object obj)
@@ -119,7 +118,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+				if (GetComponent(r.requiredType) == null) AddComponent(r.requiredType);
 			Component c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
 			components.Add(c);
