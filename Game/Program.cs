@@ -32,13 +32,9 @@ public static class Program
 		GameObject walker = Make("First Person Controller", new Vector3(200, 330, 200));
 		FPSWalker fps = walker.AddComponent<FPSWalker>();
 		walker.AddComponent<MouseLook>();
-		GameObject eye = Make("Main Camera", new Vector3(200, 380, 200));
-		eye.tag = "MainCamera";
-		eye.AddComponent<Camera>();
+		GameObject eye = MakeCamera("Main Camera", new Vector3(200, 380, 200));
 		eye.transform.parent = walker.transform;
-		GameObject cameraB = Make("CameraB", Vector3.zero);
-		cameraB.tag = "MainCamera";
-		cameraB.AddComponent<Camera>();
+		GameObject cameraB = MakeCamera("CameraB", Vector3.zero);
 		cameraB.AddComponent<GlobalCameraMovement>();
 		cameraB.transform.eulerAngles = new Vector3(45, 225, 0);
 		fps.cameraB = cameraB;
@@ -89,9 +85,7 @@ public static class Program
 	{
 		Make("TerrGen", Vector3.zero).AddComponent<TerrGen>();
 		Terrain.activeTerrain.gameObject.layer = 8;
-		GameObject cameraB = Make("CameraB", new Vector3(100, 80, 25));
-		cameraB.tag = "MainCamera";
-		cameraB.AddComponent<Camera>();
+		GameObject cameraB = MakeCamera("CameraB", new Vector3(100, 80, 25));
 		cameraB.AddComponent<LookBatlle>().cameraB = cameraB;
 		cameraB.transform.eulerAngles = new Vector3(90, 0, 0);
 		GameObject human = Make("Human", new Vector3(100, 16, 20));
@@ -113,6 +107,14 @@ public static class Program
 	{
 		GameObject o = new GameObject(name);
 		o.transform.position = position;
+		return o;
+	}
+
+	static GameObject MakeCamera(string name, Vector3 position)
+	{
+		GameObject o = Make(name, position);
+		o.tag = "MainCamera";
+		o.AddComponent<Camera>();
 		return o;
 	}
 
@@ -170,8 +172,9 @@ public static class Program
 			case "press":
 				string label = string.Join(" ", w.Skip(1));
 				GUIControl[] found = GUI.controls.Where(c => c.kind == "Button" && c.text.Trim() == label).ToArray();
+				Rect r = found.LastOrDefault().rect;
 				if (found.Length == 0) Console.WriteLine("no button " + label);
-				else Click(found.Last().rect.x + found.Last().rect.width / 2, Screen.height - found.Last().rect.y - found.Last().rect.height / 2);
+				else Click(r.x + r.width / 2, Screen.height - r.y - r.height / 2);
 				break;
 			case "click":
 				Vector3 v = Camera.main.WorldToViewportPoint(new Vector3(Number(w[1]), Number(w[2]), Number(w[3])));
@@ -219,8 +222,9 @@ public static class Program
 		float number;
 		bool hasNumber = float.TryParse(w[w.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out number);
 		int message = w.Length - (hasNumber ? 2 : 1);
-		GameObject target = GameObject.Find(string.Join(" ", w.Skip(1).Take(message - 1)));
-		if (target == null) Console.WriteLine("no object " + string.Join(" ", w.Skip(1).Take(message - 1)));
+		string name = string.Join(" ", w.Skip(1).Take(message - 1));
+		GameObject target = GameObject.Find(name);
+		if (target == null) Console.WriteLine("no object " + name);
 		else if (!hasNumber) target.SendMessage(w[message]);
 		else if (number == Math.Floor(number)) target.SendMessage(w[message], (int)number);
 		else target.SendMessage(w[message], number);
