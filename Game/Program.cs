@@ -12,7 +12,9 @@ public static class Program
 		Load(args.Length > 0 ? args[0] : "main");
 		Console.WriteLine("Commands: wait S | press LABEL | click X Y Z | key NAME S | drag DX DY S | send OBJECT MESSAGE [NUMBER] | show");
 		string line;
-		while ((line = Console.ReadLine()) != null) Command(line);
+		while ((line = Console.ReadLine()) != null)
+			try { Command(line); }
+			catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException) { Console.WriteLine(e.Message); }
 	}
 
 	/// <summary>Builds scene "main" or "localmap" and runs its first frame.</summary>
@@ -181,15 +183,17 @@ public static class Program
 				Click(v.x * Screen.width, v.y * Screen.height);
 				break;
 			case "key":
+				float held = Number(w[2]);
 				Input.keysHeld.Add((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
-				Engine.Run(Number(w[2]));
+				Engine.Run(held);
 				Input.keysHeld.Clear();
 				break;
 			case "drag":
+				float dx = Number(w[1]), dy = Number(w[2]), dragged = Number(w[3]);
 				Input.mouseHeld = true;
-				Input.axes["Mouse X"] = Number(w[1]);
-				Input.axes["Mouse Y"] = Number(w[2]);
-				Engine.Run(Number(w[3]));
+				Input.axes["Mouse X"] = dx;
+				Input.axes["Mouse Y"] = dy;
+				Engine.Run(dragged);
 				Input.mouseHeld = false;
 				Input.axes.Clear();
 				break;
