@@ -38,9 +38,10 @@ public class AstarPath : MonoBehaviour
 			for (int z = 0; z < walkable.GetLength(1); z++)
 			{
 				walkable[x, z] = true;
+				Vector3 node = Node(x, z);
 				foreach (Collider c in blockers)
 				{
-					Vector3 d = c.transform.position - Node(x, z);
+					Vector3 d = c.transform.position - node;
 					d.y = 0;
 					if (c.enabled && c.gameObject.layer == 0 && d.magnitude < c.radius) walkable[x, z] = false;
 				}
@@ -73,6 +74,7 @@ public class AstarPath : MonoBehaviour
 		var cost = new Dictionary<(int, int), float> { [(sx, sz)] = 0 };
 		var from = new Dictionary<(int, int), (int, int)>();
 		var open = new PriorityQueue<(int, int), float>();
+		Vector3 goal = Node(ex, ez);
 		open.Enqueue((sx, sz), 0);
 		while (open.Count > 0)
 		{
@@ -84,17 +86,19 @@ public class AstarPath : MonoBehaviour
 				if (path.Count == 1) path.Insert(0, Node(sx, sz));
 				return path.ToArray();
 			}
+			Vector3 here = Node(n.x, n.z);
 			for (int dx = -1; dx <= 1; dx++)
 				for (int dz = -1; dz <= 1; dz++)
 				{
 					(int x, int z) m = (n.x + dx, n.z + dz);
 					if ((dx == 0 && dz == 0) || m.x < 0 || m.z < 0 || m.x >= walkable.GetLength(0) || m.z >= walkable.GetLength(1) || !walkable[m.x, m.z]) continue;
-					float c = cost[n] + (Node(m.x, m.z) - Node(n.x, n.z)).magnitude;
+					Vector3 next = Node(m.x, m.z);
+					float c = cost[n] + (next - here).magnitude;
 					float known;
 					if (cost.TryGetValue(m, out known) && known <= c) continue;
 					cost[m] = c;
 					from[m] = n;
-					open.Enqueue(m, c + (Node(ex, ez) - Node(m.x, m.z)).magnitude);
+					open.Enqueue(m, c + (goal - next).magnitude);
 				}
 		}
 		return null;

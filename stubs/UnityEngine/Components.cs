@@ -165,7 +165,7 @@ namespace UnityEngine
 
 		static IEnumerable<Camera> Enabled()
 		{
-			return Engine.ActiveObjects().SelectMany(o => o.components).OfType<Camera>().Where(c => c.enabled);
+			return Engine.ActiveComponents().OfType<Camera>().Where(c => c.enabled);
 		}
 		public static Camera main { get { return Enabled().FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
 		public static Camera[] allCameras { get { return Enabled().ToArray(); } }
@@ -279,7 +279,7 @@ namespace UnityEngine
 
 		public static Terrain activeTerrain
 		{
-			get { return Engine.ActiveObjects().SelectMany(o => o.components).OfType<Terrain>().FirstOrDefault(t => t.enabled); }
+			get { return Engine.ActiveComponents().OfType<Terrain>().FirstOrDefault(t => t.enabled); }
 		}
 
 		public static GameObject CreateTerrainGameObject(TerrainData assignTerrain)

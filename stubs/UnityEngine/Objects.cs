@@ -77,7 +77,7 @@ namespace UnityEngine
 		/// <summary>Components of active objects, disabled ones too, as an array of the type asked for.</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			Component[] found = Engine.ActiveObjects().SelectMany(o => o.components).Where(type.IsInstanceOfType).ToArray();
+			Component[] found = Engine.ActiveComponents().Where(type.IsInstanceOfType).ToArray();
 			Array result = Array.CreateInstance(type, found.Length);
 			Array.Copy(found, result, found.Length);
 			return (Object[])result;
@@ -319,6 +319,7 @@ namespace UnityEngine
 		}
 
 		internal static IEnumerable<GameObject> ActiveObjects() { return objects.Where(o => o.activeInHierarchy); }
+		internal static IEnumerable<Component> ActiveComponents() { return ActiveObjects().SelectMany(o => o.components); }
 
 		public static void Run(float seconds)
 		{
@@ -330,7 +331,7 @@ namespace UnityEngine
 			frame++;
 			Time.deltaTime = FrameTime;
 			Time.time += FrameTime;
-			List<MonoBehaviour> live = ActiveObjects().SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+			List<MonoBehaviour> live = ActiveComponents().OfType<MonoBehaviour>().ToList();
 			foreach (MonoBehaviour b in live.Where(Runs).ToList())
 				if (!b.started)
 				{
