@@ -243,6 +243,19 @@ public class JobTests
 		Do("wait 1");
 		Assert.Equal(coyote, At("Coyote(Clone)"));
 		Assert.Equal(robot, At("Robot(Clone)"));
+		// A turn played while the last turn's loops still wait runs one loop each, not two.
+		CloseCombatNPC bite = Find("Coyote(Clone)").GetComponent<CloseCombatNPC>();
+		bite.LowDmg = bite.HighDmg = 1;
+		bite.AttackRange = 100;
+		Find("Human").GetComponent<HealthController>().healingSpeed = 0;
+		CharacterMotor wander = Find("Robot(Clone)").GetComponent<CharacterMotor>();
+		float health = Health;
+		Do("send Coyote(Clone) PlayTurn", "send Robot(Clone) PlayTurn", "wait 0.1");
+		Do("send Coyote(Clone) NewTurn", "send Robot(Clone) NewTurn", "send Coyote(Clone) PlayTurn", "send Robot(Clone) PlayTurn");
+		Vector3 facing = wander.desiredFacingDirection;
+		Do("wait 2.9");
+		Assert.Equal(health - 0.03f, Health, 3);
+		Assert.Equal(facing, wander.desiredFacingDirection);
 	}
 
 	[Fact]
@@ -280,7 +293,7 @@ public class JobTests
 		GUIText percent = Find("PlayerIcon").GetComponent<GUIText>();
 		Assert.Equal("68.83%", percent.text);
 		Texture2D icon = (Texture2D)Find("PlayerIcon").GetComponent<GUITexture>().texture;
-		Assert.NotEqual(Color.black, icon.GetPixel(50, 13 + 53));
+		Assert.Equal(new Color(1, 0, 0), icon.GetPixel(50, 13 + 53));
 		Assert.Equal(Color.black, icon.GetPixel(50, 13 + 54));
 		Find("Human").GetComponent<HealthController>().healingSpeed = 10;
 		Do("wait 1");

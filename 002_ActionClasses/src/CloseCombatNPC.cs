@@ -96,7 +96,9 @@ public class CloseCombatNPC : MonoBehaviour
 		{
 	        PlayingTurn = true;
 			motor.desiredMovementDirection = new Vector3(0, 0, 1);
-			// PlayingTurn must be set before the coroutine starts, or its loop exits at once.
+			// PlayingTurn must be set before the coroutine starts, or its loop exits at once. A loop
+			// still waiting from the last turn is stopped first.
+			StopAllCoroutines();
 			StartCoroutine(AttackTarget());
 		}
 	}

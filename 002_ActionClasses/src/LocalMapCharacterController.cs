@@ -63,8 +63,8 @@ public class LocalMapCharacterController : MonoBehaviour {
     { 
         canSearchAgain = true;
 		points = newPoints;
-		FindPoint(0);	
 		bMoving = true;
+		FindPoint(0);	
     }
     public void PathError() 
     { 

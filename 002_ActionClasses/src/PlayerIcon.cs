@@ -12,7 +12,8 @@ public class PlayerIcon : MonoBehaviour {
 	private int LastPixelHeight;
 	public void Reset() {
 		phc = null;
-		this.LastPixelHeight = 100;
+		this.LastPixelHeight = 0;
+		if(this.tmp_icon) Destroy(this.tmp_icon);
 		this.tmp_icon = new Texture2D(100, 100);
 		for(int i = 0; i < 100; i += 1)
 			for(int j = 0; j < 100; j +=1) {

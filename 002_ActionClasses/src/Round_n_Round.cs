@@ -50,6 +50,7 @@ public class Round_n_Round : MonoBehaviour {
 		if(npccon.bAlive) {
 			PlayingTurn = true;
 			motor.desiredMovementDirection = new Vector3(0,0,1);
+			this.StopAllCoroutines();
 			this.StartCoroutine(Wandering());
 		}
 	}

@@ -210,6 +210,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Engine.Call(this, methodName)); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
 	public class YieldInstruction { }
@@ -341,7 +342,7 @@ namespace UnityEngine
 				}
 			foreach (MonoBehaviour b in live.Where(b => b.started)) if (Runs(b)) Call(b, "Update");
 			foreach (Coroutine c in coroutines.ToList())
-				if (c.owner.destroyed) coroutines.Remove(c);
+				if (c.owner.destroyed || !coroutines.Contains(c)) coroutines.Remove(c);
 				else if (c.resumeFrame <= frame && c.resumeTime <= Time.time + 1e-4f && !Step(c)) coroutines.Remove(c);
 			foreach (MonoBehaviour b in live.Where(b => b.started)) if (Runs(b)) Call(b, "LateUpdate");
 			GUI.controls.Clear();
@@ -360,6 +361,7 @@ namespace UnityEngine
 				((Component)o).gameObject.components.Remove((Component)o);
 				return;
 			}
+			if (!(o is GameObject)) { o.destroyed = true; return; }
 			GameObject go = (GameObject)o;
 			foreach (Transform child in go.transform) Remove(child.gameObject);
 			foreach (Component c in go.components) c.destroyed = true;
@@ -367,6 +369,8 @@ namespace UnityEngine
 			if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
 			objects.Remove(go);
 		}
+
+		internal static void StopCoroutines(MonoBehaviour owner) { coroutines.RemoveAll(c => c.owner == owner); }
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
