@@ -220,6 +220,7 @@ namespace UnityEngine
 		internal IEnumerator routine;
 		internal int resumeFrame;
 		internal float resumeTime;
+		internal bool stopped;
 	}
 	public sealed class WaitForSeconds : YieldInstruction
 	{
@@ -342,7 +343,7 @@ namespace UnityEngine
 				}
 			foreach (MonoBehaviour b in live.Where(b => b.started)) if (Runs(b)) Call(b, "Update");
 			foreach (Coroutine c in coroutines.ToList())
-				if (c.owner.destroyed || !coroutines.Contains(c)) coroutines.Remove(c);
+				if (c.owner.destroyed || c.stopped) coroutines.Remove(c);
 				else if (c.resumeFrame <= frame && c.resumeTime <= Time.time + 1e-4f && !Step(c)) coroutines.Remove(c);
 			foreach (MonoBehaviour b in live.Where(b => b.started)) if (Runs(b)) Call(b, "LateUpdate");
 			GUI.controls.Clear();
@@ -370,7 +371,7 @@ namespace UnityEngine
 			objects.Remove(go);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner) { coroutines.RemoveAll(c => c.owner == owner); }
+		internal static void StopCoroutines(MonoBehaviour owner) { foreach (Coroutine c in coroutines) if (c.owner == owner) c.stopped = true; }
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
