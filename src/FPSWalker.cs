@@ -189,7 +189,7 @@ public class FPSWalker : UnityEngine.MonoBehaviour
         if (TryingToMove == true)
         {
 
-            transform.localEulerAngles = new UnityEngine.Vector3(0, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(this.TurnTowards(transform.localEulerAngles.y, rDirection.y, RotateSpeed * UnityEngine.Time.deltaTime)), 0);
+            transform.localEulerAngles = new UnityEngine.Vector3(0, this.TurnTowards(transform.localEulerAngles.y, rDirection.y, RotateSpeed * UnityEngine.Time.deltaTime), 0);
         }
     }
 
@@ -540,16 +540,16 @@ public class FPSWalker : UnityEngine.MonoBehaviour
     /// from 350 to 10 the difference (10 - 350 + 180) wraps to 200, and 200 - 180 gives +20, so it
     /// turns +20° rather than -340°.
     /// </summary>
-    public object TurnTowards(object current, object target, object maxDegreesDelta)
+    public float TurnTowards(float current, float target, float maxDegreesDelta)
     {
-        float delta = UnityEngine.Mathf.Repeat(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", target, current), 180)), 360) - 180;
+        float delta = UnityEngine.Mathf.Repeat(target - current + 180, 360) - 180;
 
-        object step = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", maxDegreesDelta, (object)UnityEngine.Mathf.Sign(delta));
+        float step = maxDegreesDelta * UnityEngine.Mathf.Sign(delta);
         // Snapping to `target` keeps the heading from overshooting. It lets the move coroutine's
         // 0.5° check pass.
-        if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThan", Boo.Lang.Runtime.RuntimeServices.Invoke(typeof(UnityEngine.Mathf), "Abs", new object[] {step}), (object)UnityEngine.Mathf.Abs(delta)))) return target;
+        if (UnityEngine.Mathf.Abs(step) > UnityEngine.Mathf.Abs(delta)) return target;
 
-        return Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", current, step);
+        return current + step;
     }
     
     /// <summary>
