@@ -54,7 +54,7 @@ public class FPSWalker : UnityEngine.MonoBehaviour
     /// Cooldown in seconds shared by all walkers. A negative value means it is idle, and Update
     /// resets it to -0.1 every time it runs out.
     /// </summary>
-    public static float timeGo = 0.1f * -1;
+    public static float timeGo = -0.1f;
     /// <summary>
     /// After each step the cooldown is set to 60 times this value, so 60 · 0.1 = 6 seconds.
     /// </summary>
@@ -72,7 +72,7 @@ public class FPSWalker : UnityEngine.MonoBehaviour
     /// <summary>
     /// True only while the player stands in the town cell, which OnGUI recomputes on every call.
     /// </summary>
-    public static bool gorod = false;
+    public static bool inTown = false;
 
     /// <summary>
     /// Places the player on the first cell centre (200, 200) facing north, at the travel height of
@@ -182,7 +182,7 @@ public class FPSWalker : UnityEngine.MonoBehaviour
         if (FPSWalker.timeGo < 0)
         {
             FPSWalker.goGo = true;
-            FPSWalker.timeGo = 0.1f * -1;
+            FPSWalker.timeGo = -0.1f;
         }
         // Turning only advances while a move coroutine is waiting for the heading, at RotateSpeed
         // degrees per second, so about 0.9 s for a 90° turn at the default of 100.
@@ -268,15 +268,10 @@ public class FPSWalker : UnityEngine.MonoBehaviour
             // example, from x = 600 and z = 3800 the step lands on x = 200 and z = 4200.
             if ((transform.position.x > 400) && (transform.position.z < 4200))
             {
-                float tempX = transform.position.x - 400;
                 UnityEngine.Vector3 tempPos = transform.position;
-                tempPos.x = tempX;
+                tempPos.x -= 400;
+                tempPos.z += 400;
                 transform.position = tempPos;
-
-                float tempZ = transform.position.z + 400;
-                UnityEngine.Vector3 tempPos1 = transform.position;
-                tempPos1.z = tempZ;
-                transform.position = tempPos1;
 
                 // Both axes are changed before PlayerUp runs, so the battle check sees the final
                 // diagonal cell.
@@ -306,9 +301,8 @@ public class FPSWalker : UnityEngine.MonoBehaviour
         {
             if ((transform.position.x > 400))
             {
-                float tempX = transform.position.x - 400;
                 UnityEngine.Vector3 tempPos = transform.position;
-                tempPos.x = tempX;
+                tempPos.x -= 400;
                 transform.position = tempPos;
 
                 FPSWalker.timeGo = 60 * FPSWalker.timeGoConst;
@@ -338,15 +332,10 @@ public class FPSWalker : UnityEngine.MonoBehaviour
         {
             if ((transform.position.x > 400) && (transform.position.z > 400))
             {
-                float tempX = transform.position.x - 400;
                 UnityEngine.Vector3 tempPos = transform.position;
-                tempPos.x = tempX;
+                tempPos.x -= 400;
+                tempPos.z -= 400;
                 transform.position = tempPos;
-
-                float tempZ = transform.position.z - 400;
-                UnityEngine.Vector3 tempPos1 = transform.position;
-                tempPos1.z = tempZ;
-                transform.position = tempPos1;
 
                 FPSWalker.timeGo = 60 * FPSWalker.timeGoConst;
                 FPSWalker.goGo = false;
@@ -375,10 +364,9 @@ public class FPSWalker : UnityEngine.MonoBehaviour
         {
             if ((transform.position.z < 4200))
             {
-                float tempZ = transform.position.z + 400;
-                UnityEngine.Vector3 tempPos1 = transform.position;
-                tempPos1.z = tempZ;
-                transform.position = tempPos1;
+                UnityEngine.Vector3 tempPos = transform.position;
+                tempPos.z += 400;
+                transform.position = tempPos;
               
                 FPSWalker.timeGo = 60 * FPSWalker.timeGoConst;
                 FPSWalker.goGo = false;
@@ -407,10 +395,9 @@ public class FPSWalker : UnityEngine.MonoBehaviour
         {
             if ((transform.position.z > 400))
             {
-                float tempZ = transform.position.z - 400;
-                UnityEngine.Vector3 tempPos1 = transform.position;
-                tempPos1.z = tempZ;
-                transform.position = tempPos1;
+                UnityEngine.Vector3 tempPos = transform.position;
+                tempPos.z -= 400;
+                transform.position = tempPos;
 
                 FPSWalker.timeGo = 60 * FPSWalker.timeGoConst;
                 FPSWalker.goGo = false;
@@ -439,15 +426,10 @@ public class FPSWalker : UnityEngine.MonoBehaviour
         {
             if ((transform.position.x < 4200) && (transform.position.z < 4200))
             {
-                float tempX = transform.position.x + 400;
                 UnityEngine.Vector3 tempPos = transform.position;
-                tempPos.x = tempX;
+                tempPos.x += 400;
+                tempPos.z += 400;
                 transform.position = tempPos;
-
-                float tempZ = transform.position.z + 400;
-                UnityEngine.Vector3 tempPos1 = transform.position;
-                tempPos1.z = tempZ;
-                transform.position = tempPos1;
 
                 FPSWalker.timeGo = 60 * FPSWalker.timeGoConst;
                 FPSWalker.goGo = false;
@@ -478,9 +460,8 @@ public class FPSWalker : UnityEngine.MonoBehaviour
         {
             if ((transform.position.x < 4200))
             {
-                float tempX = transform.position.x + 400;
                 UnityEngine.Vector3 tempPos = transform.position;
-                tempPos.x = tempX;
+                tempPos.x += 400;
                 transform.position = tempPos;
 
                 FPSWalker.timeGo = 60 * FPSWalker.timeGoConst;
@@ -511,15 +492,10 @@ public class FPSWalker : UnityEngine.MonoBehaviour
         {
             if ((transform.position.x < 4200) && (transform.position.z > 400))
             {
-                float tempX = transform.position.x + 400;
                 UnityEngine.Vector3 tempPos = transform.position;
-                tempPos.x = tempX;
+                tempPos.x += 400;
+                tempPos.z -= 400;
                 transform.position = tempPos;
-
-                float tempZ = transform.position.z - 400;
-                UnityEngine.Vector3 tempPos1 = transform.position;
-                tempPos1.z = tempZ;
-                transform.position = tempPos1;
 
                 FPSWalker.timeGo = 60 * FPSWalker.timeGoConst;
                 FPSWalker.goGo = false;
@@ -558,21 +534,18 @@ public class FPSWalker : UnityEngine.MonoBehaviour
     /// </summary>
     public void OnGUI()
     {
-        string HelpStr = null;
-        int kXl=default(int); 
-        int kyl=default(int);
-        string dx = null;
-        string dz = null;
+        string xText;
+        string zText;
 
-        kXl = (int) (((transform.position.x - 200) / 400) - 5);
-        kyl = (int) (((transform.position.z - 200) / 400) - 5);
+        int cellX = (int) (((transform.position.x - 200) / 400) - 5);
+        int cellZ = (int) (((transform.position.z - 200) / 400) - 5);
         
         // Non-negative values get a leading space so they line up with the minus sign of negative
         // ones.
-        if (kXl > -1) dx = " " + kXl; else dx = kXl.ToString();
-        if (kyl > -1) dz = " " + kyl; else dz = kyl.ToString();
+        if (cellX > -1) xText = " " + cellX; else xText = cellX.ToString();
+        if (cellZ > -1) zText = " " + cellZ; else zText = cellZ.ToString();
 
-        HelpStr = "  " + dx + " / " + dz;
+        string cellLabel = "  " + xText + " / " + zText;
         
         if (travel)
         {
@@ -589,7 +562,7 @@ public class FPSWalker : UnityEngine.MonoBehaviour
             // The timer is only shown while a cooldown is actually running, since it sits at -0.1
             // when idle.
             if (timeGo > 0) UnityEngine.GUI.Label(new UnityEngine.Rect(20, 140, 100, 30), "   " + timeGo.ToString("f2"));
-            UnityEngine.GUI.Label(new UnityEngine.Rect(20, 160, 100, 30), HelpStr);
+            UnityEngine.GUI.Label(new UnityEngine.Rect(20, 160, 100, 30), cellLabel);
 
             UnityEngine.GUI.Box(new UnityEngine.Rect(10, 10, 186, 120), "Travel");
 
@@ -645,7 +618,7 @@ public class FPSWalker : UnityEngine.MonoBehaviour
             // player.
             if ((transform.position.x > 2000) && (transform.position.z > 2000) && (transform.position.x < 2400) && (transform.position.z < 2400))
             {
-                gorod = true;
+                inTown = true;
                 if (TownVisited == false) TownVisited = true;
                 
                 // The camera height is reapplied on every OnGUI call. It is 335 inside the town
@@ -669,7 +642,7 @@ public class FPSWalker : UnityEngine.MonoBehaviour
             }
             else
             {
-                gorod = false;
+                inTown = false;
                 UnityEngine.Vector3 camPos = MainCamera.camera.transform.position;
                 camPos.y = 380;
                 MainCamera.camera.transform.position = camPos;
@@ -677,9 +650,5 @@ public class FPSWalker : UnityEngine.MonoBehaviour
         }
         
 
-    }
-
-    public void Main()
-    {
     }
 }
