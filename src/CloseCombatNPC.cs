@@ -95,7 +95,7 @@ public class CloseCombatNPC : MonoBehaviour
 		if (npccon.bAlive)
 		{
 	        PlayingTurn = true;
-			motor.desiredMovementDirection = new Vector3(0, 0, 1);
+			motor.desiredMovementDirection = Vector3.forward;
 			// PlayingTurn must be set before the coroutine starts, or its loop exits at once. A loop
 			// still waiting from the last turn is stopped first.
 			StopAllCoroutines();

@@ -28,9 +28,9 @@ public class HitParser : MonoBehaviour {
 	
 		if (hitParticles)
 		{
-			GameObject tmp = Instantiate(hitParticles, rayAndHit.hit.point, Quaternion.LookRotation(-rayAndHit.ray.direction)) as GameObject;
+			GameObject particles = Instantiate(hitParticles, rayAndHit.hit.point, Quaternion.LookRotation(-rayAndHit.ray.direction)) as GameObject;
 			// Parenting keeps the particles on this object as it moves.
-			tmp.transform.parent = transform;
+			particles.transform.parent = transform;
 		}
 	}
 	

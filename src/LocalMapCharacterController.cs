@@ -40,7 +40,7 @@ public class LocalMapCharacterController : MonoBehaviour {
 			Debug.Log("Motor is null!!");
 		}
 		
-		Dest = new Vector3(0,0,0);
+		Dest = Vector3.zero;
 		bMoving = false;
 		canSearchAgain = true;
 	
@@ -177,7 +177,7 @@ public class LocalMapCharacterController : MonoBehaviour {
             
 			Vector3 myPos = transform.position;
 			myPos.y = 0;
-            motor.desiredMovementDirection = new Vector3(0, 0, 1);
+            motor.desiredMovementDirection = Vector3.forward;
             motor.desiredFacingDirection = waypointPosition - myPos;
         }
 	}

@@ -33,8 +33,8 @@ public class LocalMapPicker : MonoBehaviour {
 		// The Exit button only appears once CloseLocalMap has set this flag, so ClearMap runs only
 		// from that button.
 		if(this.EndBattleState) {
-			Rect ExitButt = new Rect((float)(Screen.width/2 - 50), (float)(Screen.height/2 - 20), 100f, 40f);
-			if(GUI.Button(ExitButt, "Exit"))
+			Rect ExitButton = new Rect(Screen.width/2 - 50, Screen.height/2 - 20, 100f, 40f);
+			if(GUI.Button(ExitButton, "Exit"))
 				this.ClearMap();
 		}
 	}

@@ -69,7 +69,7 @@ public class PlayerIcon : MonoBehaviour {
 			}
 			GUIText txt = (GUIText)this.GetComponent(typeof(GUIText));
 			// Shows the bar height as a percent to two decimals; e.g. 38 rows gives 49.35%.
-			txt.text = (Mathf.Floor(((float)newPixelHeight)/77.0f*100*100)/100f).ToString()+"%";
+			txt.text = (Mathf.Floor(newPixelHeight/77.0f*100*100)/100f).ToString()+"%";
 		}
 		else {
 			// Polls each frame until the hero exists, since maps spawn it after this icon starts.

@@ -8,10 +8,10 @@ public class RayHitPower {
 	public RaycastHit hit;
 	public float power;
 
-	public RayHitPower(Ray ray, RaycastHit hit, float powa)
+	public RayHitPower(Ray ray, RaycastHit hit, float power)
 	{
 		this.ray = ray;
 		this.hit = hit;
-		this.power = powa;
+		this.power = power;
 	}
 }

@@ -49,7 +49,7 @@ public class Round_n_Round : MonoBehaviour {
 	private void PlayTurn() {
 		if(npccon.bAlive) {
 			PlayingTurn = true;
-			motor.desiredMovementDirection = new Vector3(0,0,1);
+			motor.desiredMovementDirection = Vector3.forward;
 			this.StopAllCoroutines();
 			this.StartCoroutine(Wandering());
 		}

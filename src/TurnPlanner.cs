@@ -137,7 +137,7 @@ public class TurnPlanner : MonoBehaviour {
 		
 		canSearchAgain = true;
 		
-		Vector3 lastWPPos = Vector3.zero;
+		Vector3 lastStepDirection = Vector3.zero;
 		// Once AP falls below 0.5 a click adds nothing: no points and no Move action.
 		if(WalkingAP>=0.5f){ //Does not calculate WPs if a minimum distance has not been reached, 0.5 here
 			for(i=0; i<newPoints.Length; i++){
@@ -172,17 +172,16 @@ public class TurnPlanner : MonoBehaviour {
 				EndTurnWP = points.Count-1;
 				transform.position = (Vector3)points[points.Count-1];
 				//Make the agent face the direction of movement at the end of his round.
-				lastWPPos = transform.position-(Vector3)points[points.Count-2];
-				lastWPPos.y = 0;
-				Vector3 baseVec = new Vector3(0f,0f,1f);
+				lastStepDirection = transform.position-(Vector3)points[points.Count-2];
+				lastStepDirection.y = 0;
 				// Vector3.Angle returns 0..180; mirroring for negative x gives a 0..360 yaw about
 				// +Z.
-				float Angle = Vector3.Angle(baseVec,lastWPPos);
-				if(lastWPPos.x<0){
+				float Angle = Vector3.Angle(Vector3.forward,lastStepDirection);
+				if(lastStepDirection.x<0){
 					Angle = 360-Angle;
 				}
 				transform.eulerAngles = new Vector3(0,Angle,0);
-				motor.desiredFacingDirection = lastWPPos;
+				motor.desiredFacingDirection = lastStepDirection;
 				
 				// i still holds the index where the budget ran out, so the unreachable remainder
 				// is kept and drawn in yellow.
@@ -340,7 +339,7 @@ public class TurnPlanner : MonoBehaviour {
 	}
 	
 	IEnumerator MoveThere(ActionClasses.MoveParams mp){
-		motor.desiredMovementDirection = new Vector3(0f,0f,1f);
+		motor.desiredMovementDirection = Vector3.forward;
 		// Stops early if planning starts again; a waypoint counts as reached within
 		// pickNextWaypointDistance (3 units).
 		for(int i=0;i<Mathf.Min(mp.wps.Length,mp.end) && isPlanning==false;){
